@@ -22,6 +22,7 @@ namespace AttachmentSave
             while (iStart > 0)
             {
                 string strSearchContaine = strContaine.Substring(iStart + 1);
+                blValue = false;
                 Cell cell = cells.Find(strSearchContaine, null, findOpt);
                 if (cell != null)
                 {                    

@@ -79,7 +79,7 @@ namespace AttachmentSave
         {
             strError = "";
             string strData = strContaine;
-            strData.ToLower();
+            strData = strData.ToLower();
             bool blValue = false;
 
             try
@@ -116,6 +116,8 @@ namespace AttachmentSave
                                         strData = strOtherContaine;
                                         blValue = false;
                                     }
+                                    else
+                                        strData = "";
                                 }
                             }
                             else
