@@ -84,8 +84,11 @@ namespace Aspose.Words
         {
             CompositeNode node = (CompositeNode)base.Clone(isCloneChildren);
             node.Children = new List<Node>();
-            foreach (Node child in isCloneChildren ? Children : new List<Node>())
-                node.AppendChild(child.Clone(true));
+            if (isCloneChildren)
+            {
+                foreach (Node child in Children)
+                    node.AppendChild(child.Clone(true));
+            }
             return node;
         }
     }
@@ -97,9 +100,17 @@ namespace Aspose.Words
             get { return NodeType.Paragraph; }
         }
 
+        /// <summary>
+        /// The text of the runs, without the paragraph's closing "\r".
+        /// </summary>
+        internal string Text
+        {
+            get { return base.GetText(); }
+        }
+
         public override string GetText()
         {
-            return base.GetText() + "\r";
+            return Text + "\r";
         }
     }
 
@@ -253,7 +264,7 @@ namespace Aspose.Words
         {
             if (format == SaveFormat.Text)
             {
-                File.WriteAllLines(strFileName, Paragraphs.Select(p => p.GetText().TrimEnd('\r')));
+                File.WriteAllLines(strFileName, Paragraphs.Select(p => p.Text));
                 return;
             }
 
@@ -294,7 +305,7 @@ namespace Aspose.Words
             int iCount = 0;
             foreach (Paragraph para in m_document.Paragraphs)
             {
-                List<Match> matches = pattern.Matches(para.GetText().TrimEnd('\r')).Cast<Match>().ToList();
+                List<Match> matches = pattern.Matches(para.Text).Cast<Match>().ToList();
                 if (!isForward)
                     matches.Reverse();
 
