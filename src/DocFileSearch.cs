@@ -85,8 +85,8 @@ namespace AttachmentSave
 
         /// <summary>
         /// Runs only when Search passes. It saves a PDF copy named after the file into a Data
-        /// folder, then highlights every ';' term in that copy. Each term is used as a
-        /// case-insensitive regular expression, and the copy is reloaded and resaved once per term.
+        /// folder, then highlights every ';' term in that copy. Each term is matched as plain text,
+        /// ignoring case, and the copy is reloaded and resaved once per term.
         /// A path without a backslash gives an empty name, so the copy is saved as ".pdf".
         /// </summary>
         public bool ViewSearch(string strFileName, string strContaine, int iSearchType, out string strError)
@@ -117,7 +117,7 @@ namespace AttachmentSave
                 string strSearchContaine = strContaine.Substring(iStart + 1);
 
                 Document doc = new Document(strFile);
-                Regex regex = new Regex(strSearchContaine, RegexOptions.IgnoreCase);
+                Regex regex = new Regex(Regex.Escape(strSearchContaine), RegexOptions.IgnoreCase);
                 doc.Range.Replace(regex, new ReplaceEvaluatorFindAndHighlight(), false);
                 doc.Save(strFile);
 
@@ -128,7 +128,7 @@ namespace AttachmentSave
             if (strContaine != "")
             {
                 Document doc = new Document(strFile);
-                Regex regex = new Regex(strContaine, RegexOptions.IgnoreCase); 
+                Regex regex = new Regex(Regex.Escape(strContaine), RegexOptions.IgnoreCase); 
                 doc.Range.Replace(regex, new ReplaceEvaluatorFindAndHighlight(), false);
                 doc.Save(strFile);
             }

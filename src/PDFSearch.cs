@@ -8,13 +8,14 @@ namespace AttachmentSave
     {
         /// <summary>
         /// True when at least one fragment matches. TextSearchOptions(true) turns on regular
-        /// expressions, so characters such as '.' or '(' in a term act as pattern syntax.
+        /// expressions, so characters such as '.' or '(' in a term act as pattern syntax, and the
+        /// "(?i)" prefix makes the match ignore case.
         /// </summary>
         public bool SearchInPDF(Aspose.Pdf.Document doc, string strContaine)
         {
             bool blValue = false;
             strContaine = strContaine.ToLower();
-            TextFragmentAbsorber textFragmentAbsorber = new TextFragmentAbsorber(strContaine);
+            TextFragmentAbsorber textFragmentAbsorber = new TextFragmentAbsorber("(?i)" + strContaine);
             Aspose.Pdf.Text.TextOptions.TextSearchOptions textsearch = new Aspose.Pdf.Text.TextOptions.TextSearchOptions(true);
             textFragmentAbsorber.TextSearchOptions = textsearch;
             doc.Pages.Accept(textFragmentAbsorber);
@@ -109,6 +110,7 @@ namespace AttachmentSave
                 Aspose.Pdf.Document doc = new Aspose.Pdf.Document(strFileName);
                 Aspose.Pdf.Text.TextAbsorber Absorber = new Aspose.Pdf.Text.TextAbsorber();
                 doc.Pages.Accept(Absorber);
+                doc.Dispose();
 
                 string strValue = Absorber.Text;
                 // StreamWriter replaces an existing file and writes UTF-8.

@@ -29,7 +29,7 @@ namespace AttachmentSave
                     if (blValue)
                     {
                         
-                        strOutContaine = strOutContaine.Replace(strSearchContaine, "");
+                        strOutContaine = (";" + strOutContaine + ";").Replace(";" + strSearchContaine + ";", ";");
                         strOutContaine = strOutContaine.TrimEnd( ';' );                        
                         strOutContaine = strOutContaine.Trim( ';' );
                     }
@@ -56,7 +56,7 @@ namespace AttachmentSave
                     if (iSearchType == 0)
                     {
 
-                        strOutContaine = strOutContaine.Replace(strContaine, "");
+                        strOutContaine = (";" + strOutContaine + ";").Replace(";" + strContaine + ";", ";");
                         strOutContaine = strOutContaine.TrimEnd(';');
                         strOutContaine = strOutContaine.Trim(';');
                     }
@@ -128,6 +128,7 @@ namespace AttachmentSave
                     if (blValue)
                         break;
                 }
+                presentation.Dispose();
             }
             catch (Exception exo)
             {
@@ -153,6 +154,7 @@ namespace AttachmentSave
                 strPDFFile += ".pdf";
                 Presentation presentation = new Presentation(strFileName);
                 presentation.Save(strPDFFile, SaveFormat.Pdf);
+                presentation.Dispose();
                 blValue = true;
 
                 PDFSearch Search = new PDFSearch();

@@ -14,14 +14,22 @@ namespace Aspose.Pdf
     /// <summary>
     /// A PDF file; it throws when the file is missing or is no PDF.
     /// </summary>
-    public class Document
+    public class Document : IDisposable
     {
+        private readonly PdfDocument m_document;
+
         public Document(string strFileName)
         {
-            Pages = new PageCollection(PdfDocument.Open(File.ReadAllBytes(strFileName)));
+            m_document = PdfDocument.Open(File.ReadAllBytes(strFileName));
+            Pages = new PageCollection(m_document);
         }
 
         public PageCollection Pages { get; }
+
+        public void Dispose()
+        {
+            m_document.Dispose();
+        }
     }
 
     public class PageCollection
@@ -74,7 +82,7 @@ namespace Aspose.Pdf.Text
     }
 
     /// <summary>
-    /// Finds a phrase, ignoring case, on each visited page: plain text, or a regular expression
+    /// Finds a phrase, case-sensitively, on each visited page: plain text, or a regular expression
     /// with TextSearchOptions(true). Each match on a page gives one fragment.
     /// </summary>
     public class TextFragmentAbsorber : TextAbsorber
@@ -93,7 +101,7 @@ namespace Aspose.Pdf.Text
         internal override void Absorb(string strPage)
         {
             bool blRegex = TextSearchOptions != null && TextSearchOptions.IsRegularExpressionUsed;
-            Regex regex = new Regex(blRegex ? m_strPhrase : Regex.Escape(m_strPhrase), RegexOptions.IgnoreCase);
+            Regex regex = new Regex(blRegex ? m_strPhrase : Regex.Escape(m_strPhrase));
             foreach (Match match in regex.Matches(strPage))
             {
                 TextFragments.Add(new TextFragment());

@@ -12,7 +12,7 @@ using Aspose.Slides.Export;
 
 namespace Aspose.Slides
 {
-    public class Presentation
+    public class Presentation : IDisposable
     {
         private static readonly XNamespace P = "http://schemas.openxmlformats.org/presentationml/2006/main";
         private static readonly XNamespace R = "http://schemas.openxmlformats.org/officeDocument/2006/relationships";
@@ -71,6 +71,14 @@ namespace Aspose.Slides
                 }
             }
             File.WriteAllBytes(strFileName, pdf.Build());
+        }
+
+        /// <summary>
+        /// Lets go of the slides that were read.
+        /// </summary>
+        public void Dispose()
+        {
+            Slides.Clear();
         }
     }
 

@@ -63,7 +63,7 @@ namespace AttachmentSave.Tests
             Assert.Equal("ERROR\n", Converted("bad.txt"));
             Assert.Equal("kept", Converted("old.txt"));
             Assert.False(File.Exists(Path.Combine(m_strDir, "gone.txt")));
-            Assert.Equal("Quarterly report\nThe budget for travel was approved.\nOffice costs stayed flat.\n", Converted("report.txt"));
+            Assert.Equal("Quarterly report\nThe budget for travel was approved.\nOffice costs (rent) stayed flat.\n", Converted("report.txt"));
         }
 
         [Fact]

@@ -70,6 +70,8 @@ namespace AttachmentSave.Tests
 
             Assert.True(search.Search(File("deck.pptx"), "BUDGET;TRAVEL", 0, out strError));
             Assert.True(search.Search(File("deck.pptx"), "budget;review", 0, out strError));
+            Assert.True(search.Search(File("deck.pptx"), "travel;budget;hotels", 0, out strError));
+            Assert.False(search.Search(File("deck.pptx"), "view;viewer", 0, out strError));
             Assert.False(search.Search(File("deck.pptx"), "budget;zzz", 0, out strError));
             Assert.False(search.Search(File("deck.pptx"), "hidden", 0, out strError));
             Assert.True(search.Search(File("deck.pptx"), "zzz;summary", 1, out strError));

@@ -30,7 +30,7 @@ namespace AttachmentSave.Tests
             Assert.False(search.ViewSearch(strFile, "budget;zzz", 0, out strError));
             Assert.False(File.Exists(m_strCopy));
 
-            Assert.True(search.ViewSearch(strFile, "budget;TRAVEL", 0, out strError));
+            Assert.True(search.ViewSearch(strFile, "budget;TRAVEL;(rent)", 0, out strError));
 
             using (PdfDocument pdf = PdfDocument.Open(m_strCopy))
             {
@@ -40,7 +40,7 @@ namespace AttachmentSave.Tests
                     && r.Bottom <= l.BoundingBox.Centroid.Y && l.BoundingBox.Centroid.Y <= r.Top)).Select(l => l.Value));
 
                 Assert.Contains("The budget for travel was approved.", page.Text);
-                Assert.Equal("budgettravel", strHighlighted);
+                Assert.Equal("budgettravel(rent)", strHighlighted);
             }
         }
     }
