@@ -65,10 +65,10 @@ namespace AttachmentSave
 
                         // Code 0 means skip: the path has no usable extension, or it is a .txt or
                         // .tmp file.
-                        int fValue = GetFileType(strInputLine, out strTargetFileName);
-                        if (fValue > 0)
+                        int iFileType = GetFileType(strInputLine, out strTargetFileName);
+                        if (iFileType > 0)
                         {
-                            bool bl = SaveFileInText(strInputLine, strTargetFileName, fValue);
+                            SaveFileInText(strInputLine, strTargetFileName, iFileType);
                         }
                     }
                 }
@@ -97,8 +97,7 @@ namespace AttachmentSave
             int iIndex = strFileName.LastIndexOf('.');
             if (iIndex > 0)
             {
-                string newData = strFileName.Substring(0, iIndex);
-                strTargetFileName = newData + ".txt";
+                strTargetFileName = strFileName.Substring(0, iIndex) + ".txt";
 
                 string strExt = strFileName.Substring(iIndex + 1);
                 strExt = strExt.ToUpper();
@@ -189,10 +188,10 @@ namespace AttachmentSave
             string[] files = Directory.GetFiles(strFolderName, "*.*");
             foreach (string fileName in files)
             {
-                int fValue = GetFileType(fileName, out strTargetFileName);
-                if (fValue > 0)
+                int iFileType = GetFileType(fileName, out strTargetFileName);
+                if (iFileType > 0)
                 {
-                    bool bl = SaveFileInText(fileName, strTargetFileName, fValue);
+                    SaveFileInText(fileName, strTargetFileName, iFileType);
                 }
             }
         }
