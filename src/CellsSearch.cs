@@ -105,8 +105,7 @@ namespace AttachmentSave
 
             try
             {
-                string strInputFile = strFileName;
-                Workbook wb = new Workbook(strInputFile);        
+                Workbook wb = new Workbook(strFileName);        
 
                 byte[] bytes = new byte[0];
                 TxtSaveOptions sopt = new TxtSaveOptions();

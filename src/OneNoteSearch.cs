@@ -20,9 +20,7 @@ namespace AttachmentSave
             try
             {
                 Aspose.Note.Document oneFile = new Aspose.Note.Document(strFileName);
-                CompositeNode node = oneFile;
-
-                var textNodes = node.GetChildNodes(NodeType.RichText);
+                var textNodes = oneFile.GetChildNodes(NodeType.RichText);
 
                 foreach (var textNode in textNodes)
                 {
@@ -61,9 +59,7 @@ namespace AttachmentSave
             try
             {
                 Aspose.Note.Document oneFile = new Aspose.Note.Document(strFileName);
-                CompositeNode node = oneFile;
-
-                var textNodes = node.GetChildNodes(NodeType.RichText);
+                var textNodes = oneFile.GetChildNodes(NodeType.RichText);
 
                 foreach (var textNode in textNodes) {
                     RichText richText = textNode as RichText;

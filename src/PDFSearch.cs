@@ -16,8 +16,7 @@ namespace AttachmentSave
             bool blValue = false;
             strContaine = strContaine.ToLower();
             TextFragmentAbsorber textFragmentAbsorber = new TextFragmentAbsorber("(?i)" + strContaine);
-            Aspose.Pdf.Text.TextOptions.TextSearchOptions textsearch = new Aspose.Pdf.Text.TextOptions.TextSearchOptions(true);
-            textFragmentAbsorber.TextSearchOptions = textsearch;
+            textFragmentAbsorber.TextSearchOptions = new TextSearchOptions(true);
             doc.Pages.Accept(textFragmentAbsorber);
             TextFragmentCollection collection = textFragmentAbsorber.TextFragments;
 
